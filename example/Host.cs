@@ -156,6 +156,10 @@ namespace EF.Example
             {
                 Console.WriteLine(Usage);
             }
+            catch (TargetInvocationException e)
+            {
+                Console.WriteLine(e.InnerException); // as Unity logs an exception in a UI button's handler
+            }
             return true;
         }
 
