@@ -30,9 +30,3 @@ namespace BepInEx
         public BepInProcess(string processName) { }
     }
 }
-
-namespace BepInEx.Configuration
-{
-    // Plugin.cs imports this namespace and uses nothing of it.
-    internal class Unused { }
-}

@@ -7,16 +7,14 @@ namespace EF.BuffSystem
     {
         public static string GetUserProfilePath()
         {
-            string str = Environment.ExpandEnvironmentVariables("%USERPROFILE%\\AppData\\LocalLow\\RUST LTD\\Hot Dogs Horseshoes and Hand Grenades");
-            return str;
+            return Environment.ExpandEnvironmentVariables("%USERPROFILE%\\AppData\\LocalLow\\RUST LTD\\Hot Dogs Horseshoes and Hand Grenades");
         }
 
         
 
         public static string CheckEFConfigFolder(string SubName)
         {
-            string str = GetUserProfilePath();
-            string path = str + "\\EF\\" + SubName + "\\";
+            string path = GetUserProfilePath() + "\\EF\\" + SubName + "\\";
             if (!Directory.Exists(path))
             {
                 Directory.CreateDirectory(path);

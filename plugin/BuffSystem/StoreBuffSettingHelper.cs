@@ -12,9 +12,9 @@ namespace EF.BuffSystem
                 XmlSerializer serializer = new XmlSerializer(typeof(BuffSystemSetting));
 
                 FileStream file = File.OpenWrite(path);
-                file.Seek(0, System.IO.SeekOrigin.Begin);
+                file.Seek(0, SeekOrigin.Begin);
                 file.SetLength(0);
-                serializer.Serialize((Stream)file, (object)Target);
+                serializer.Serialize(file, Target);
                 file.Flush();
                 file.Close();
             }
@@ -23,7 +23,7 @@ namespace EF.BuffSystem
             {
                 FileStream stream = new FileStream(path, FileMode.Open);
                 XmlSerializer serializer = new XmlSerializer(typeof(BuffSystemSetting));
-                BuffSystemSetting param = new BuffSystemSetting();
+                BuffSystemSetting param;
                 try
                 {
                     XmlReaderSettings settings = new XmlReaderSettings();

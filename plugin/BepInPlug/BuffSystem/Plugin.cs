@@ -1,5 +1,4 @@
 using BepInEx;
-using Sodalite;
 using Sodalite.Api;
 using System;
 using System.IO;
@@ -7,7 +6,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using FistVR;
 using EF.BuffSystem;
-using BepInEx.Configuration;
 
 namespace EF.BepInPlug.BuffSystem
 {
@@ -36,9 +34,9 @@ namespace EF.BepInPlug.BuffSystem
 
         private void BuffSystemConfig(object sender, ButtonClickEventArgs args)
         {
-            if(FistVR.IM.OD.ContainsKey("EF.BuffSystem.ConfigPanel"))
+            if(IM.OD.ContainsKey("EF.BuffSystem.ConfigPanel"))
             {
-                AnvilCallback<GameObject> anvil = FistVR.IM.OD["EF.BuffSystem.ConfigPanel"].GetGameObjectAsync();
+                AnvilCallback<GameObject> anvil = IM.OD["EF.BuffSystem.ConfigPanel"].GetGameObjectAsync();
 
                 if(anvil.Result)
                 {
@@ -98,9 +96,9 @@ namespace EF.BepInPlug.BuffSystem
                 {
                     if (SceneManager.GetActiveScene().name != "MainMenu3")
                     {
-                        if (FistVR.IM.OD.ContainsKey("EF.BuffSystem.Manager"))
+                        if (IM.OD.ContainsKey("EF.BuffSystem.Manager"))
                         {
-                            AnvilCallback<GameObject> anvil = FistVR.IM.OD["EF.BuffSystem.Manager"].GetGameObjectAsync();
+                            AnvilCallback<GameObject> anvil = IM.OD["EF.BuffSystem.Manager"].GetGameObjectAsync();
 
                             if (anvil.Result)
                             {
