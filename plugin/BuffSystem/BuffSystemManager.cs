@@ -62,12 +62,12 @@ namespace EF.BuffSystem
         ///<summary>
         ///Bleeding Effect Post Change Value
         ///</summary>
-        private PostFloatChange Bleeding_distortsrength;
+        private PostFloatChange BleedingCL_distortstrength;
 
         ///<summary>
         ///Tremor Effect Post Change Value
         ///</summary>
-        private PostFloatChange Tremor_tremorenable;
+        private PostFloatChange TremorCL_tremorenable;
 
         //Mod Config Object----------------------------------
         private EF_BuffSystem_GlobalObject ConfigObj;
@@ -98,7 +98,7 @@ namespace EF.BuffSystem
         //Assist Objects--------------------------------------
         public EF_VoiceSystem VoiceSystem = null;
 
-        //Part 2 Buff & Debuff Effect Value
+        //Buff & Debuff Effect Value
         ///<summary>
         ///This frame Pain Level
         ///</summary>
@@ -215,7 +215,7 @@ namespace EF.BuffSystem
         private void OnDestroy() //Game End
         {
             //Returnthe Game
-            DesignPostCLObj();
+            UnassignPostCLObj();
 
             Console.Write("BuffSystem:Destroy");
         }
@@ -266,17 +266,17 @@ namespace EF.BuffSystem
             TargetGlobalPostCL.CL_lscount.Add(PainkillersCL_lscount);
 
             //Bleeding Effect Post Change Value
-            Bleeding_distortsrength = new PostFloatChange();
-            TargetGlobalPostCL.CL_distortstrength.Add(Bleeding_distortsrength);
+            BleedingCL_distortstrength = new PostFloatChange();
+            TargetGlobalPostCL.CL_distortstrength.Add(BleedingCL_distortstrength);
 
             //Tremor Effect Post Change Value
-            Tremor_tremorenable = new PostFloatChange();
-            TargetGlobalPostCL.CL_tremorenable.Add(Tremor_tremorenable);
+            TremorCL_tremorenable = new PostFloatChange();
+            TargetGlobalPostCL.CL_tremorenable.Add(TremorCL_tremorenable);
         }
         /// <summary>
-        /// Design Values of Post CL Objects
+        /// Unassign Values of Post CL Objects
         /// </summary>
-        public void DesignPostCLObj() //(On Destroy Function)
+        public void UnassignPostCLObj() //(On Destroy Function)
         {
             //Pain Effect Post Change Value
             TargetGlobalPostCL.CL_rbcount.Remove(PainCL_rbcount);
@@ -297,10 +297,10 @@ namespace EF.BuffSystem
             TargetGlobalPostCL.CL_lscount.Remove(PainkillersCL_lscount);
 
             //Bleeding Effect Post Change Value
-            TargetGlobalPostCL.CL_distortstrength.Remove(Bleeding_distortsrength);
+            TargetGlobalPostCL.CL_distortstrength.Remove(BleedingCL_distortstrength);
 
             //Tremor Effect Post Change Value
-            TargetGlobalPostCL.CL_tremorenable.Remove(Tremor_tremorenable);
+            TargetGlobalPostCL.CL_tremorenable.Remove(TremorCL_tremorenable);
         }
 
 
@@ -343,7 +343,7 @@ namespace EF.BuffSystem
             {
                 timer -= UpdateRate;
 
-                UpdateLevelBuffInfomation();
+                UpdateLevelBuffInformation();
                 UpdateDelayedBuffList();
                 UpdateBuffStat();
 
@@ -460,20 +460,20 @@ namespace EF.BuffSystem
         }
         public void UpdateSelf()
         {
-            if (Sodalite.Api.WristMenuAPI.Instance.m_isActive)
+            if (WristMenuAPI.Instance.m_isActive)
             {
                 //If Yes Open the menu - move this gameobject into a right pos in front of wrist menu
-                if (Sodalite.Api.WristMenuAPI.Instance.m_currentHand.IsThisTheRightHand)
+                if (WristMenuAPI.Instance.m_currentHand.IsThisTheRightHand)
                 {
-                    transform.position = Sodalite.Api.WristMenuAPI.Instance.gameObject.transform.position + (Sodalite.Api.WristMenuAPI.Instance.gameObject.transform.forward * -0f) + (Sodalite.Api.WristMenuAPI.Instance.gameObject.transform.right * -0.267f) + (Sodalite.Api.WristMenuAPI.Instance.gameObject.transform.up * .05f);
+                    transform.position = WristMenuAPI.Instance.gameObject.transform.position + (WristMenuAPI.Instance.gameObject.transform.forward * -0f) + (WristMenuAPI.Instance.gameObject.transform.right * -0.267f) + (WristMenuAPI.Instance.gameObject.transform.up * .05f);
                     Quaternion q = Quaternion.AngleAxis(-90, new Vector3(1, 0, 0));
-                    transform.rotation = Sodalite.Api.WristMenuAPI.Instance.gameObject.transform.rotation * q;
+                    transform.rotation = WristMenuAPI.Instance.gameObject.transform.rotation * q;
                 }
                 else
                 {
-                    transform.position = Sodalite.Api.WristMenuAPI.Instance.gameObject.transform.position + (Sodalite.Api.WristMenuAPI.Instance.gameObject.transform.forward * -0f) + (Sodalite.Api.WristMenuAPI.Instance.gameObject.transform.right * 0.06f) + (Sodalite.Api.WristMenuAPI.Instance.gameObject.transform.up * .05f);
+                    transform.position = WristMenuAPI.Instance.gameObject.transform.position + (WristMenuAPI.Instance.gameObject.transform.forward * -0f) + (WristMenuAPI.Instance.gameObject.transform.right * 0.06f) + (WristMenuAPI.Instance.gameObject.transform.up * .05f);
                     Quaternion q = Quaternion.AngleAxis(-90, new Vector3(1, 0, 0));
-                    transform.rotation = Sodalite.Api.WristMenuAPI.Instance.gameObject.transform.rotation * q;
+                    transform.rotation = WristMenuAPI.Instance.gameObject.transform.rotation * q;
                 }
             }
             else
@@ -549,7 +549,7 @@ namespace EF.BuffSystem
             LevelBuffListUpdate(CurrentBuffEffect.DamageScalerList);
             LevelBuffListUpdate(CurrentBuffEffect.AddMaxHealthList);
         }
-        public void UpdateLevelBuffInfomation()
+        public void UpdateLevelBuffInformation()
         {
             GetTotalLevelFromList(CurrentBuffEffect.DamageResistList, ConfigObj.Config.DamageResistMinLevel, ConfigObj.Config.DamageResistMaxLevel, out ThisFrameDamageResistLevel, out ThisFrameDamageResistTime);
             GetTotalLevelFromList(CurrentBuffEffect.StrengthUpList, ConfigObj.Config.StrengthUpMinLevel, ConfigObj.Config.StrengthUpMaxLevel, out ThisFrameStrengthUpLevel, out ThisFrameStrengthUpTime);
@@ -595,8 +595,7 @@ namespace EF.BuffSystem
                     DelayedBuff.BE = TargetBuff.DelayedEffect;
                     this.DelayedBuffList.Add(DelayedBuff);
                 }
-                BuffEffect TargetEffect = TargetBuff.Effect;
-                AssignNewBuffEffect(TargetEffect);
+                AssignNewBuffEffect(TargetBuff.Effect);
             }
         }
         /// <summary>
@@ -615,8 +614,8 @@ namespace EF.BuffSystem
         /// <param name="percentOfLife"></param>
         public void DamageEvent(float percentOfLife)    //(Float value ==> defined in FistVRSceneSetting.cs thisFrameDamagePercentOfLife)
         {
-            float percentOfLifeAffterBuffSystem = CalcHealthWhenGetDamage(ThisFrameDamageResistLevel, percentOfLife);
-            CalcDebuffWhenGetDamage(0, percentOfLifeAffterBuffSystem);
+            float percentOfLifeAfterBuffSystem = CalcHealthWhenGetDamage(ThisFrameDamageResistLevel, percentOfLife);
+            CalcDebuffWhenGetDamage(0, percentOfLifeAfterBuffSystem);
             LastDamageTime = Time.timeSinceLevelLoad;
         }
 
@@ -627,8 +626,7 @@ namespace EF.BuffSystem
         {
             for (int i = 0; i < TargetList.Count; i++)
             {
-                LevelBuff TargetLBF = TargetList[i];
-                LevelBuff NewTargetLBF = TargetLBF;
+                LevelBuff NewTargetLBF = TargetList[i];
 
                 if (NewTargetLBF.Enable == true)
                 {
@@ -643,11 +641,11 @@ namespace EF.BuffSystem
                 TargetList[i] = NewTargetLBF;
             }
             //Clear Dismissed Item..place here to fix Collection ReEnumerated
-            foreach (LevelBuff TempList in TargetList)
+            foreach (LevelBuff TargetLBF in TargetList)
             {
-                if (TempList.Enable == false)
+                if (TargetLBF.Enable == false)
                 {
-                    TargetList.Remove(TempList);
+                    TargetList.Remove(TargetLBF);
                     break;
                 }
             }
@@ -672,7 +670,6 @@ namespace EF.BuffSystem
 
         private void CalcStrengthUpBuff()
         {
-            int ThisFrameStrengthUpLevel = this.ThisFrameStrengthUpLevel;
             if (ThisFrameStrengthUpLevel > 0)
             {
                 float MaxDamagePowerFinal = 1f + ThisFrameStrengthUpLevel * 0.65f;
@@ -698,7 +695,6 @@ namespace EF.BuffSystem
         }
         private void CalcDamageScalerBuff()
         {
-            int ThisFrameDamageScalerLevel = this.ThisFrameDamageScalerLevel;
             if (ThisFrameDamageScalerLevel > 0)
             {
                 float MaxDamagePowerFinal = 1f + ThisFrameDamageScalerLevel * ConfigObj.Config.DamageScalerPerLevelUp;
@@ -724,17 +720,17 @@ namespace EF.BuffSystem
         }
         private float CalcHealthWhenGetDamage(int ThisDamageEventTotalDamageResist, float damagepercentOfLife)
         {
-            float MaximumHealth = GM.CurrentPlayerBody.Health;
-            float money = GM.CurrentPlayerBody.m_startingHealth * damagepercentOfLife * ThisDamageEventTotalDamageResist * ConfigObj.Config.DamageResistPerLevelEffectPercent;
-            MaximumHealth += money;
-            if (MaximumHealth >= GM.CurrentPlayerBody.m_startingHealth)
+            float ResultHealth = GM.CurrentPlayerBody.Health;
+            float ResistedHealth = GM.CurrentPlayerBody.m_startingHealth * damagepercentOfLife * ThisDamageEventTotalDamageResist * ConfigObj.Config.DamageResistPerLevelEffectPercent;
+            ResultHealth += ResistedHealth;
+            if (ResultHealth >= GM.CurrentPlayerBody.m_startingHealth)
             {
-                MaximumHealth = GM.CurrentPlayerBody.m_startingHealth;
+                ResultHealth = GM.CurrentPlayerBody.m_startingHealth;
             }
-            GM.CurrentPlayerBody.Health = MaximumHealth;
-            return (damagepercentOfLife - money / GM.CurrentPlayerBody.m_startingHealth);
+            GM.CurrentPlayerBody.Health = ResultHealth;
+            return (damagepercentOfLife - ResistedHealth / GM.CurrentPlayerBody.m_startingHealth);
         }
-        private void CalcDebuffWhenGetDamage(int ThisDamageEventArmorLevel, float percentOfLifeAffterBuffSystem)
+        private void CalcDebuffWhenGetDamage(int ThisDamageEventArmorLevel, float percentOfLifeAfterBuffSystem)
         {
             // Gey Hit When Lifetime Shorter than LastDamageTime - Shoot By Single shot (multshot)
             if (Time.timeSinceLevelLoad - LastDamageTime >= 0 && Time.timeSinceLevelLoad - LastDamageTime <= ConfigObj.Config.MultShotBleedingMaxInterval)
@@ -742,8 +738,7 @@ namespace EF.BuffSystem
                 if (ThisDamageEventArmorLevel <= 4)
                 {
                     System.Random random = new System.Random();
-                    int random_result = 0;
-                    random_result = random.Next(0, 100);
+                    int random_result = random.Next(0, 100);
                     if (random_result <= ConfigObj.Config.MultShotBleedingChance)
                     {
                         BuffEffect TargetBE = new BuffEffect();
@@ -759,8 +754,7 @@ namespace EF.BuffSystem
             {
                 bool NeedCallPainAudio = false;
                 System.Random random = new System.Random();
-                int random_result = 0;
-                random_result = random.Next(0, 100);
+                int random_result = random.Next(0, 100);
                 if (random_result <= ConfigObj.Config.PerShotBleedingChance)
                 {
                     BuffEffect TargetBE = new BuffEffect();
@@ -802,8 +796,7 @@ namespace EF.BuffSystem
             {
                 bool NeedCallPainAudio = false;
                 System.Random random = new System.Random();
-                int random_result = 0;
-                random_result = random.Next(0, 100);
+                int random_result = random.Next(0, 100);
                 if (random_result <= ConfigObj.Config.HighArmorPerShotPainChance)
                 {
                     BuffEffect TargetBE = new BuffEffect();
@@ -835,7 +828,7 @@ namespace EF.BuffSystem
 
             // Gey Hit When Lifetime Large  - Shoot By Singleshot
             BuffEffect TargetBE_NEW = new BuffEffect();
-            TargetBE_NEW.MaxHealthReducePercent = percentOfLifeAffterBuffSystem * ConfigObj.Config.PerShotMaxHealthReducePercentOfDamage;
+            TargetBE_NEW.MaxHealthReducePercent = percentOfLifeAfterBuffSystem * ConfigObj.Config.PerShotMaxHealthReducePercentOfDamage;
             AssignNewBuffEffect(TargetBE_NEW);
         }
         private void CalcMaxHealthChanging()
@@ -957,11 +950,11 @@ namespace EF.BuffSystem
         bool NeedRefreshLowHealthEffect = false;
         private void CalcLowHealthEffect()
         {
-            float PLRPHealth = GM.CurrentPlayerBody.Health / GM.CurrentPlayerBody.m_startingHealth;
-            if (PLRPHealth <= ConfigObj.Config.LowHealthEffectThreshold && ConfigObj.Config.DisableLowHealthEffect == false && CurrentBuffEffect.isLowHealthKillers == false)
+            float HealthPercent = GM.CurrentPlayerBody.Health / GM.CurrentPlayerBody.m_startingHealth;
+            if (HealthPercent <= ConfigObj.Config.LowHealthEffectThreshold && ConfigObj.Config.DisableLowHealthEffect == false && CurrentBuffEffect.isLowHealthKillers == false)
             {
                 NeedRefreshLowHealthEffect = true;
-                SetLowHealthEffectPost(1f - Mathf.Clamp((PLRPHealth - 0.1f), 0, 1) / 0.3f);
+                SetLowHealthEffectPost(1f - Mathf.Clamp((HealthPercent - 0.1f), 0, 1) / 0.3f);
             }
             else
             {
@@ -1183,11 +1176,11 @@ namespace EF.BuffSystem
         }
         private void SetBleedingEffectPost(float BleedingLevel)
         {
-            Bleeding_distortsrength.Value = BleedingLevel;
+            BleedingCL_distortstrength.Value = BleedingLevel;
         }
         private void SetTremorEffectPost(bool Enable)
         {
-            Tremor_tremorenable.Value = (Enable == true ? 1f : 0f);
+            TremorCL_tremorenable.Value = (Enable == true ? 1f : 0f);
         }
         private void SetPainkillersEffectPost(bool Enable)
         {
